@@ -870,6 +870,7 @@ public class ChessController : MonoBehaviour
         attackInterval = chessInfo.attackInterval;
         holdBlink = chessInfo.blinkOnBirth;
         AOE = chessInfo.AOE;
+        isTower = chessInfo.isTower;
 
         return true;
     }
