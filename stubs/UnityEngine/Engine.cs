@@ -33,7 +33,7 @@ namespace UnityEngine
     internal static class Engine
     {
         internal const float frameLength = 1f / 60;
-        internal static int frame;
+        internal static int frame, created;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Component> pendingStart = new List<Component>();
@@ -48,6 +48,7 @@ namespace UnityEngine
         {
             frame++;
             Time.time = (float)(frame * (1.0 / 60));
+            pendingStart.Sort((a, b) => a.serial.CompareTo(b.serial));
             foreach (Component c in pendingStart.ToArray())
             {
                 if (c.destroyed) pendingStart.Remove(c);

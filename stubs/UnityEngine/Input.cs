@@ -31,7 +31,6 @@ namespace UnityEngine.Experimental.Input
     {
         bool pressed;
         int downFrame;
-        public bool isPressed { get { return pressed; } }
         public bool wasPressedThisFrame { get { return pressed && downFrame == Engine.frame; } }
 
         /// <summary>For the host: held from the next frame on, or released.</summary>

@@ -140,6 +140,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal bool awoken, started;
+        internal int serial = ++Engine.created;
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
