@@ -54,13 +54,15 @@ static class World
     public static int Code(int x, int y) { return MapController.instance.VerboseMap()[x, y]; }
     public static GameObject At(int x, int y) { return MapController.instance.ObjectMap()[x, y]; }
 
-    /// <summary>Places a unit as the program does, and runs the frame in which it starts.</summary>
-    public static GameObject Spawn(bool cold, int order, int x, int y)
+    /// <summary>Places a unit as the program does; it starts in the next frame.</summary>
+    public static GameObject Place(bool cold, int order, int x, int y)
     {
         Assert.True(SpawnController.instance.SpawnChess(cold, order, new Vector3(x, y)));
-        EngineHost.Frame();
         return At(x, y);
     }
+
+    /// <summary>The frames between two ticks of the one-second clock.</summary>
+    public const int Tick = 61;
 
     public static int HP(GameObject o) { return o.GetComponent<HPManager>().currentHP; }
     public static Text Text(string name) { return GameObject.Find(name).GetComponent<Text>(); }
