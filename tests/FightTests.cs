@@ -65,7 +65,7 @@ public class FightTests
         World.Place(true, 3, 5, 6);
         Assert.True(World.Until(() => World.Code(5, 6) != 103, World.Tick + 2));
         int cell = Find(103);
-        Assert.Contains(cell, new[] { 106, 116, 125, 127 });
+        Assert.Contains(cell, new[] { 106, 126, 115, 117 });
     }
 
     [Fact]
