@@ -42,6 +42,17 @@ public class FightTests
     }
 
     [Fact]
+    public void ColdUnitsActBeforeWarmOnesInEachTick()
+    {
+        World.Play("Main");
+        GameObject warm = World.Place(false, 1, 8, 4), cold = World.Place(true, 1, 6, 4);
+        World.Frames(1);
+        Assert.True(World.Until(() => World.Code(7, 4) != 0, World.Tick + 2));
+        Assert.Equal((cold, warm), (World.At(7, 4), World.At(8, 4)));
+        Assert.Equal((14, 15), (World.HP(cold), World.HP(warm)));
+    }
+
+    [Fact]
     public void MageHitsEveryEnemyInRangeEverySecondTick()
     {
         World.Play("Main");
@@ -156,6 +167,7 @@ public class FightTests
         Slider slider = saber.transform.GetComponentInChildren<Slider>();
         Assert.Equal((15f, 15f), (slider.maxValue, slider.value));
         saber.GetComponent<HPManager>().Hurt(5);
+        Assert.True(saber.GetComponent<ParticleSystem>().isPlaying);
         var seen = new System.Collections.Generic.List<float>();
         for (int i = 0; i < 20; i++) { World.Frames(1); if (seen.LastOrDefault() != slider.value) seen.Add(slider.value); }
         Assert.Equal(new[] { 15f, 10f, 15f, 10f, 15f, 10f }, seen);

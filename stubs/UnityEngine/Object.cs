@@ -51,7 +51,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public bool activeSelf { get; private set; } = true;
         public string tag { get; set; } = "Untagged";
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name)
         {
@@ -143,8 +142,8 @@ namespace UnityEngine
         internal int serial = ++Engine.created;
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        public string tag { get { return gameObject.tag; } }
+        public override string name { get { return gameObject.name; } }
         public bool CompareTag(string t) { return gameObject.tag == t; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 

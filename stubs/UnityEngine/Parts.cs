@@ -125,7 +125,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration }
 
     public class Rigidbody : Component
     {
