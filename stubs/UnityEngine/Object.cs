@@ -78,6 +78,7 @@ namespace UnityEngine
             {
                 // A RectTransform takes the place of the plain Transform.
                 t.CopyPlace(transform);
+                transform.destroyed = true;
                 components.Remove(transform);
                 transform = t;
             }
