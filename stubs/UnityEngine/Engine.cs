@@ -137,8 +137,16 @@ namespace UnityEngine
             }
             co.frame = frame;
             co.resumeTime = co.routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
-            co.running = true;
-            if (!coroutines.Contains(co)) coroutines.Add(co);
+            co.running = co.owner.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>Stops the coroutines whose object is destroyed or no longer active.</summary>
+        internal static void StopCoroutines()
+        {
+            foreach (Coroutine co in coroutines)
+            {
+                if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) co.running = false;
+            }
         }
 
         internal static void DestroyNow(Object obj)
@@ -155,7 +163,7 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
             }
             obj.destroyed = true;
-            coroutines.RemoveAll(co => co.owner.destroyed);
+            StopCoroutines();
         }
 
         static void LoadScene()

@@ -102,7 +102,7 @@ namespace UnityEngine
             if (activeSelf == value) return;
             activeSelf = value;
             if (value) AwakeTree();
-            else Engine.coroutines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
+            else Engine.StopCoroutines();
         }
 
         public static GameObject Find(string name)
@@ -172,7 +172,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var coroutine = new Coroutine { owner = this, routine = routine };
-            if (routine != null) Engine.Step(coroutine);
+            if (routine == null) return coroutine;
+            Engine.Step(coroutine);
+            if (coroutine.running) Engine.coroutines.Add(coroutine);
             return coroutine;
         }
 
