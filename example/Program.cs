@@ -73,7 +73,8 @@ public static class Program
     {
         if (!token.StartsWith("pad"))
         {
-            if (!Enum.TryParse(token, false, out KeyCode key) || !Enum.IsDefined(typeof(KeyCode), key) || char.IsDigit(token[0])) return null;
+            if (!Enum.IsDefined(typeof(KeyCode), token)) return null;
+            KeyCode key = Enum.Parse<KeyCode>(token);
             return held => EngineHost.SetKey(key, held);
         }
         int dot = token.IndexOf('.');

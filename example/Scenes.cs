@@ -77,13 +77,12 @@ public static class Scenes
         MakeText("Bounty Text", bounty.transform, "", 0, 0);
 
         SpawnController spawn = Make("SpawnController").AddComponent<SpawnController>();
-        string[] kinds = { "Saber", "Archer", "Assasin", "Mage", "ArcherTower" };
         spawn.coldPrefab = new GameObject[5];
         spawn.warmPrefab = new GameObject[5];
         for (int i = 0; i < 5; i++)
         {
-            spawn.coldPrefab[i] = Unit(kinds[i], true, prefabs, blast, bounty);
-            spawn.warmPrefab[i] = Unit(kinds[i], false, prefabs, blast, bounty);
+            spawn.coldPrefab[i] = Unit(i, true, prefabs, blast, bounty);
+            spawn.warmPrefab[i] = Unit(i, false, prefabs, blast, bounty);
         }
         spawn.coldHomePrefab = Home(true, prefabs);
         spawn.warmHomePrefab = Home(false, prefabs);
@@ -110,12 +109,14 @@ public static class Scenes
         return tile;
     }
 
+    /// <summary>The units in summon order, as InfoKeeper names them, with their sounds and HP.</summary>
+    static string[] kinds = { "Saber", "Archer", "Assasin", "Mage", "ArcherTower" };
     static string[] soundNames = { "saber_attack", "archer_attack", "assasin_attack", "mage_attack", "archer_attack" };
     static int[] maxHPs = { 15, 6, 8, 6, 25 };
 
-    static GameObject Unit(string kind, bool cold, Transform prefabs, GameObject blast, GameObject bounty)
+    static GameObject Unit(int order, bool cold, Transform prefabs, GameObject blast, GameObject bounty)
     {
-        int order = System.Array.IndexOf(new[] { "Saber", "Archer", "Assasin", "Mage", "ArcherTower" }, kind);
+        string kind = kinds[order];
         GameObject unit = Make((cold ? "Cold " : "Warm ") + kind, prefabs);
         unit.tag = kind;
         HPManager hp = unit.AddComponent<HPManager>();

@@ -104,9 +104,9 @@ public class FightTests
         Assert.True(bounty == null);
 
         World.Frames(7200);
-        GameObject saber = World.Place(true, 4, 6, 2);
+        GameObject coldMage = World.Place(true, 4, 6, 2);
         World.Frames(1);
-        saber.GetComponent<HPManager>().Hurt(6);
+        coldMage.GetComponent<HPManager>().Hurt(6);
         World.Frames(1);
         Assert.Equal("+12", GameObject.Find("Bounty(Clone)").transform.GetComponentInChildren<Text>().text);
         Assert.Equal(Color.blue, GameObject.Find("Death Blast(Clone)").GetComponent<ParticleSystem>().main.startColor);
