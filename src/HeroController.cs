@@ -319,8 +319,7 @@ public class HeroController : MonoBehaviour
 
     }
     /// <summary>
-    /// Maps an axis to -1, 0 or 1 with a 0.8 dead zone. A value of exactly 0.8 returns -1 because
-    /// it fails both earlier tests.
+    /// Maps an axis to -1, 0 or 1 with a 0.8 dead zone.
     /// </summary>
     private float Round(float a)
     {
@@ -328,7 +327,7 @@ public class HeroController : MonoBehaviour
         {
             return 0;
         }
-        else if (a > 0.8f)
+        else if (a >= 0.8f)
         {
             return 1;
         }

@@ -13,6 +13,11 @@ public class MageAttack : MonoBehaviour
     public float multiplier = 1f;
     public void Attack()
     {
+        // A new attack restarts the wave from the effect's own scale, so a running wave is stopped
+        // and undone first.
+        StopAllCoroutines();
+        child.transform.localScale /= multiplier;
+        multiplier = 1f;
         StartCoroutine(MakeAttack());
     }
 

@@ -88,6 +88,7 @@ public class TutorialController : MonoBehaviour
 
     private IEnumerator SwitchToStageInTime()
     {
+        int switchingStage = stage;
         // Clears every soldier and the hero objects before the next stage spawns its own.
         SpawnController.instance.DestroyAll();
         Destroy(GameObject.Find("Cold Hero"));
@@ -97,6 +98,11 @@ public class TutorialController : MonoBehaviour
         {
             SwitchText();
             yield return new WaitForSeconds(stageChangeDuration);
+        }
+        // A later advance has started its own switch, which places that stage.
+        if (stage != switchingStage)
+        {
+            yield break;
         }
 
         // The clock is stopped while the new soldiers are placed and started again 2 s later.
@@ -184,6 +190,8 @@ public class TutorialController : MonoBehaviour
     /// </summary>
     private IEnumerator SwitchTextInTime()
     {
+        // The stage this change was started for; a later advance starts a change of its own.
+        int stage = this.stage;
         float localTimer = 0;
         Color panelOrig = Color.black;
         Color imageOrig = Color.black;

@@ -135,6 +135,14 @@ public class FightTests
         Assert.Equal(new Vector3(7, 4), saber.transform.position);
         Assert.True(World.Until(() => ring.localScale.x > 6.5f, 60));
         Assert.True(World.Until(() => ring.localScale.x < 1.2f, 70));
+
+        GameController.instance.SetClockActive(false);
+        MageAttack wave = mage.GetComponent<MageAttack>();
+        wave.Attack();
+        World.Frames(30);
+        wave.Attack();
+        Assert.True(World.Until(() => wave.multiplier == 1f, 200));
+        Assert.Equal(1f, ring.localScale.x, 3);
     }
 
     [Fact]

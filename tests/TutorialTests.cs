@@ -72,6 +72,26 @@ public class TutorialTests
     }
 
     [Fact]
+    public void AnAdvanceDuringTheChangeShowsAndPlacesOnlyTheLatestStage()
+    {
+        World.Play("Tutorial");
+        TutorialController tutorial = Tutorial();
+        Program.RunLine("1 Space");
+        Program.RunLine("30");
+        Program.RunLine("1 Space");
+        Program.RunLine("105");
+        Assert.Equal(0, Soldiers());
+        Program.RunLine("20");
+        Assert.Equal(9, Soldiers());
+        Assert.True(tutorial.soldierStatsPanel.activeSelf);
+        Assert.Equal("Archer", tutorial.soldierNameText.text);
+        Assert.True(tutorial.soldierStatsPanel.GetComponent<UnityEngine.UI.Image>().color.a > 0.95f);
+        int[] placed = Cells();
+        Program.RunLine("110");
+        Assert.Equal(placed, Cells());
+    }
+
+    [Fact]
     public void EscapeLeavesTheTutorialAtAnyStage()
     {
         World.Play("Tutorial");

@@ -183,6 +183,14 @@ namespace UnityEngine
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in Engine.coroutines)
+            {
+                if (co.owner == this) co.running = false;
+            }
+        }
     }
 
     public class Coroutine
