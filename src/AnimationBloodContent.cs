@@ -40,8 +40,8 @@ public class AnimationBloodContent : MonoBehaviour
         this.coroutine_lock_healthdecrease = true;
         this.currentHP_local = this.gameObject.GetComponent<HPManager>().currentHP;
         // Assumes maxHP_local is nonzero; a zero max would give NaN or infinity scales.
-        float hp_content_last_moment = (float)HP_last_moment / (float)maxHP_local;
-        float hp_content_this_moment = (float)currentHP_local / (float)maxHP_local;
+        float hp_content_last_moment = (float)HP_last_moment / maxHP_local;
+        float hp_content_this_moment = (float)currentHP_local / maxHP_local;
         // Scale grows with damage taken, e.g. 30 of 100 HP left gives 0.7.
         this.child_blood_content_outer.transform.localScale = Vector3.one * (1 - hp_content_this_moment);
 

@@ -32,7 +32,7 @@ public class LighteningBaseBlood : MonoBehaviour
     void Update()
     {
         currentHealth = hpmanager.currentHP;
-        float percentage = (float)currentHealth / (float)maxHealth;
+        float percentage = (float)currentHealth / maxHealth;
         if (ifCold)
         {
             lightening_end1.transform.position = new Vector2(lightening_begin1.transform.position.x + totalLength*percentage, lightening_begin1.transform.position.y);

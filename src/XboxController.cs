@@ -26,7 +26,7 @@ public class XboxController : MonoBehaviour
         gamepads = new List<Gamepad>(Gamepad.all);
         foreach (Gamepad gamepad in gamepads)
         {
-            Debug.Log((gamepad as InputControl).name);
+            Debug.Log(gamepad.name);
         }
     }
 
