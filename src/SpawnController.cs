@@ -183,20 +183,20 @@ public class SpawnController : MonoBehaviour
         {
             for (int x = 0; x < 2; x++)
             {
-                MapController.instance.ChangeMap(x, y, 100, coldHome);
+                MapController.instance.ChangeMap(x, y, coldOffset, coldHome);
             }
         }
-        coldHome.GetComponent<BaseController>().Initialize(true, 100);
+        coldHome.GetComponent<BaseController>().Initialize(true, coldOffset);
 
         warmHome = Instantiate(warmHomePrefab, new Vector3(14.5f, 4), Quaternion.identity);
         for (int y = 3; y < 6; y++)
         {
             for (int x = 14; x < 16; x++)
             {
-                MapController.instance.ChangeMap(x, y, 200, warmHome);
+                MapController.instance.ChangeMap(x, y, warmOffset, warmHome);
             }
         }
-        warmHome.GetComponent<BaseController>().Initialize(false, 200);
+        warmHome.GetComponent<BaseController>().Initialize(false, warmOffset);
 
         // Only the main game starts with two type-5 soldiers per side; the tutorial places its
         // own.
