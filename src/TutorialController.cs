@@ -227,10 +227,10 @@ public class TutorialController : MonoBehaviour
         }
         else
         {
-            Image BGImage1 = soldierStatsPanel.GetComponent<Image>();
+            BGImage = soldierStatsPanel.GetComponent<Image>();
             BGImage2 = soldierAbilityPanel.GetComponent<Image>();
             BGImage3 = soldierStrategyPanel.GetComponent<Image>();
-            panelOrig = BGImage1.color;
+            panelOrig = BGImage.color;
             imageOrig = soldierImage.color;
             textOrig = soldierNameText.color;
 
@@ -240,7 +240,7 @@ public class TutorialController : MonoBehaviour
                 // Panel fade-out
                 Color tempColor2 = panelOrig;
                 tempColor2.a *= (textChangeDuration - localTimer) / textChangeDuration;
-                BGImage1.color = tempColor2;
+                BGImage.color = tempColor2;
                 BGImage2.color = tempColor2;
                 BGImage3.color = tempColor2;
                 // Image fade-out
